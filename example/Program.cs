@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 GameObject player = new GameObject("player");
-PlayerBody playerBody = player.AddComponent<PlayerBody>();
+Player playerBody = player.AddComponent<Player>();
 playerBody.playerRigidbody = player.AddComponent<Rigidbody2D>();
 playerBody.playerAnimator = player.AddComponent<Animator>();
 Collider2D collider = player.AddComponent<Collider2D>();

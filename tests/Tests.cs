@@ -82,7 +82,7 @@ public class Tests
 	[Fact]
 	public void AnimatorFollowsSpeedAndSpin()
 	{
-		PlayerBody playerBody = player.AddComponent<PlayerBody>();
+		Player playerBody = player.AddComponent<Player>();
 		Animator animator = playerBody.playerAnimator = player.AddComponent<Animator>();
 		playerBody.playerRigidbody = player.AddComponent<Rigidbody2D>();
 		playerBody.playerRigidbody.angularVelocity = 30f;

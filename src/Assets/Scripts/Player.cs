@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PlayerBody : MonoBehaviour
+public class Player : MonoBehaviour
 {
     public Animator playerAnimator;
     public Rigidbody2D playerRigidbody;
