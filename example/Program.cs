@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 GameObject player = new GameObject("player");
-Player playerBody = player.AddComponent<Player>();
-playerBody.playerRigidbody = player.AddComponent<Rigidbody2D>();
-playerBody.playerAnimator = player.AddComponent<Animator>();
+Player playerScript = player.AddComponent<Player>();
+playerScript.playerRigidbody = player.AddComponent<Rigidbody2D>();
+playerScript.playerAnimator = player.AddComponent<Animator>();
 Collider2D collider = player.AddComponent<Collider2D>();
 PlayerControls controls = player.AddComponent<PlayerControls>();
 controls.playerRootObject = player;
@@ -41,7 +41,7 @@ while ((line = Console.ReadLine()) != null)
 		}
 	}
 	Engine.Frame(0.5f);
-	Console.WriteLine($"{++frame} {controls.vbox.text} gravity{Physics2D.gravity} z{player.transform.rotation.eulerAngles.z} player{player.transform.position} velocity {playerBody.playerAnimator.GetFloat("velocity"):F2} camera{follow.transform.position}{(box.isOpen ? " " + box.targetText.text : "")}");
+	Console.WriteLine($"{++frame} {controls.vbox.text} gravity{Physics2D.gravity} z{player.transform.rotation.eulerAngles.z} player{player.transform.position} velocity {playerScript.playerAnimator.GetFloat("velocity"):F2} camera{follow.transform.position}{(box.isOpen ? " " + box.targetText.text : "")}");
 }
 
 static TalkData Talk(string name, string changes, params string[] lines)

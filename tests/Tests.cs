@@ -82,10 +82,10 @@ public class Tests
 	[Fact]
 	public void AnimatorFollowsSpeedAndSpin()
 	{
-		Player playerBody = player.AddComponent<Player>();
-		Animator animator = playerBody.playerAnimator = player.AddComponent<Animator>();
-		playerBody.playerRigidbody = player.AddComponent<Rigidbody2D>();
-		playerBody.playerRigidbody.angularVelocity = 30f;
+		Player playerScript = player.AddComponent<Player>();
+		Animator animator = playerScript.playerAnimator = player.AddComponent<Animator>();
+		playerScript.playerRigidbody = player.AddComponent<Rigidbody2D>();
+		playerScript.playerRigidbody.angularVelocity = 30f;
 		Frame();
 		Assert.Equal((4.905f, 30f), (animator.GetFloat("velocity"), animator.GetFloat("spin")));
 	}
